@@ -127,6 +127,7 @@ public class GameStateView : BaseView
 
     public void OnNext()
     {
+        if (UIManager.Instance.ShowGameLockIfCannotPlay(gameObject)) return;
         UIManager.Instance.fadeView.ShowView(new List<GameObject>
         {
             UIManager.Instance.gamePlay,
@@ -158,6 +159,7 @@ public class GameStateView : BaseView
 
     public void OnRetry()
     {
+        if (UIManager.Instance.ShowGameLockIfCannotPlay(gameObject)) return;
         UIManager.Instance.fadeView.ShowView(new List<GameObject>
         {
             UIManager.Instance.gamePlay,

@@ -24,6 +24,7 @@ public class LevelItemView : MonoBehaviour
 
     public void OnLevel()
     {
+        if (UIManager.Instance.ShowGameLockIfCannotPlay(UIManager.Instance.levelSelectionView.gameObject)) return;
         // The item ID is one-based while currentLevelIndex is zero-based, so level 1 sets index 0.
         GameManager.Instance.currentLevelIndex = levelID - 1;
 

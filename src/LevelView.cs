@@ -278,9 +278,9 @@ public class LevelView : BaseView {
 		
 		SubLevel.isCircleRotating = isCircleRotating.isOn;
 
-		SubLevel.circleRotationDirection = (circleRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTI_CLOCK_WISE;
+		SubLevel.circleRotationDirection = (circleRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTICLOCK_WISE;
 
-		SubLevel.cannonRotationDirection = (cannonRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTI_CLOCK_WISE;
+		SubLevel.cannonRotationDirection = (cannonRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTICLOCK_WISE;
 		
 		SubLevel.levelNo = int.Parse(levelNoInputField.text);
 		
@@ -305,9 +305,9 @@ public class LevelView : BaseView {
 		
 		MainLevel.isCircleRotating = isCircleRotating.isOn;
 		
-		MainLevel.circleRotationDirection = (circleRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTI_CLOCK_WISE;
+		MainLevel.circleRotationDirection = (circleRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTICLOCK_WISE;
 		
-		MainLevel.cannonRotationDirection = (cannonRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTI_CLOCK_WISE;
+		MainLevel.cannonRotationDirection = (cannonRotationDirection.isOn)?RotationDirection.CLOCK_WISE:RotationDirection.ANTICLOCK_WISE;
 		
 		MainLevel.levelNo = int.Parse(levelNoInputField.text);
 

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum RotationDirection{
-	CLOCK_WISE,COUNTER_CLOCK_WISE
-}
-
 public class Leveldetails {
 	public int levelNo;
 	public bool isCircleRotating;

@@ -156,6 +156,7 @@ public class MainView : BaseView {
 
 	public void OnPlay(){
 
+		if (UIManager.Instance.ShowGameLockIfCannotPlay(gameObject)) return;
 		UIManager.Instance.fadeView.ShowView(new List<GameObject>() {UIManager.Instance.gamePlay, UIManager.Instance.gamePlayView.gameObject}, new List<GameObject>() {gameObject}, StartLevel, null);
 
 		UIManager.Instance.ChangeTheme();

@@ -1,0 +1,14 @@
+public class BombFireCommand : ICommand {
+
+	Cannon cannon;
+
+	public BombFireCommand(Cannon cannon){
+
+		this.cannon = cannon;
+	}
+
+	public void execute(){
+
+		cannon.FireBomb();
+	}
+}
