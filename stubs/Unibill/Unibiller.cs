@@ -45,15 +45,9 @@ public static class Unibiller
 	public static PurchasableItem[] AllNonConsumablePurchasableItems { get { return items.Where(i => !i.consumable).ToArray(); } }
 	public static PurchasableItem[] AllConsumablePurchasableItems { get { return items.Where(i => i.consumable).ToArray(); } }
 
-	// Reads the inventory afresh (every count 0). Handlers left by objects of an earlier scene are dropped.
+	// Reads the inventory afresh (every count 0).
 	public static void Initialise(List<PurchasableItem> runtimeProducts)
 	{
-		onBillerReady = Live(onBillerReady);
-		onTransactionsRestored = Live(onTransactionsRestored);
-		onPurchaseCancelled = Live(onPurchaseCancelled);
-		onPurchaseFailed = Live(onPurchaseFailed);
-		onPurchaseCompleteEvent = Live(onPurchaseCompleteEvent);
-		onPurchaseDeferred = Live(onPurchaseDeferred);
 		items = JsonConvert.DeserializeObject<List<PurchasableItem>>((Resources.Load("unibillInventory.json") as TextAsset).text);
 		if (onBillerReady != null) onBillerReady(UnibillState.SUCCESS);
 	}
@@ -81,11 +75,6 @@ public static class Unibiller
 		if (onPurchaseCompleteEvent != null) onPurchaseCompleteEvent(new PurchaseEvent(item, "receipt-" + id));
 	}
 
-	private static T Live<T>(T handlers) where T : Delegate
-	{
-		if (handlers == null) return null;
-		return (T)Delegate.Combine(handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object) || (UnityEngine.Object)h.Target != null).ToArray());
-	}
 }
 
 namespace Unibill.Impl
