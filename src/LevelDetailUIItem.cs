@@ -109,7 +109,7 @@ public class LevelDetailUIItem : MonoBehaviour {
 		Application.LoadLevel (0);
 	}
 
-	public void SetLevelDetailUIItem(MainLevelDetails levelDetails){
+	public void SetLevelDetailUIItem(Leveldetails levelDetails){
 		
 		LevelNo.text = levelDetails.levelNo.ToString ();
 		CircleRotateDirection.text = levelDetails.circleRotationDirection == RotationDirection.CLOCK_WISE ? "CW"  :"CCW";

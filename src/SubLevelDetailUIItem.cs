@@ -1,21 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SubLevelDetailUIItem : MonoBehaviour {
-
-	public Text IsCannonRotate;
-
-	public Text IsCircleRotate;
-
-	public Text CircleRotateSpeed;
-
-	public Text CannonRotateSpeed;
-
-	public Text CircleRotateDirection;
-
-	public Text CannonRotateDirection;
-
-	public Text LevelNo;
+/// <summary>
+/// A row of the sub-level list: the texts of a level row plus the sub-level's time.
+/// </summary>
+public class SubLevelDetailUIItem : LevelDetailUIItem {
 
 	public Text SubLevelTime;
 
@@ -32,22 +21,8 @@ public class SubLevelDetailUIItem : MonoBehaviour {
 
 		subLevelDetails = levelDetails;
 
-		LevelNo.text = levelDetails.levelNo.ToString ();
-		CircleRotateDirection.text = levelDetails.circleRotationDirection == RotationDirection.CLOCK_WISE ? "CW"  :"CCW";
-		CannonRotateDirection.text = levelDetails.cannonRotationDirection == RotationDirection.CLOCK_WISE ? "CW" :"CCW";
-		IsCircleRotate.text = levelDetails.isCircleRotating.ToString();
-		IsCannonRotate.text = levelDetails.isCannonRotating.ToString();
+		SetLevelDetailUIItem(levelDetails);
 
-		if (IsCircleRotate.text.Equals ("False")) {
-			CircleRotateDirection.text = "NA";
-		}
-
-		if (IsCannonRotate.text.Equals ("False")) {
-			CannonRotateDirection.text = "NA";
-		}
-
-		CircleRotateSpeed.text = levelDetails.circleRotationSpeed.ToString();
-		CannonRotateSpeed.text = levelDetails.cannonRotationSpeed.ToString();
 		SubLevelTime.text = levelDetails.time.ToString();
 	}
 }
