@@ -23,6 +23,7 @@ public class GamePlayView : BaseView
     {
         base.Start();
         LoadChoosenLanguage.LanguageChanged += OnLanguageChanged;
+        OnLanguageChanged();
     }
 
     public override void OnEnable()

@@ -61,6 +61,7 @@ public class GameStateView : BaseView
             failedState.SetActive(false);
             successState.SetActive(true);
             UpdateLevelData();
+            DataManager.Instance.gameData.NoOfContinuousFailure = 0;
             // On the last level there is no next level, so only the menu button is offered.
             if (DataManager.Instance.gameLevels.Count == GameManager.Instance.currentLevelIndex + 1)
             {

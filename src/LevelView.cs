@@ -186,6 +186,7 @@ public class LevelView : BaseView {
 			
 			// Writes the parent back into the manager before persisting, so the saved list
 			// includes the new sub-level.
+			LevelManager.Instance.GetlevelList();
 			LevelManager.Instance.levels[MainLevel.levelNo] = MainLevel;
 
 			LevelManager.Instance.SavelevelList();

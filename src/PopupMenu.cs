@@ -27,8 +27,7 @@ public class PopupMenu : PopupView {
 			// text is therefore filled in here instead.
 			UIManager.Instance.inviteFriendMinLimit.isFBRequestWarning = true;
 
-			// Writes to this menu's own PopupText, not the other popup's.
-			PopupText.text = LanguageManager.Instance.GetTextValue("You must invite at least")+" "+ DataManager.Instance.gameData.NoOfFriendsToInviteForReward +" "+  LanguageManager.Instance.GetTextValue("friends");
+			UIManager.Instance.inviteFriendMinLimit.PopupText.text = LanguageManager.Instance.GetTextValue("You must invite at least")+" "+ DataManager.Instance.gameData.NoOfFriendsToInviteForReward +" "+  LanguageManager.Instance.GetTextValue("friends");
 		
 		} else {
 

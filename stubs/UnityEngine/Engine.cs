@@ -75,7 +75,7 @@ namespace UnityEngine
 				if (b.IsActiveAndEnabled && !b.started) { b.started = true; Call(b, "Start"); }
 			foreach (var b in live)
 				if (b.IsActiveAndEnabled) Call(b, "Update");
-			foreach (var r in live.OfType<Rigidbody2D>())
+			foreach (var r in objects.SelectMany(o => o.components).OfType<Rigidbody2D>().ToList())
 				if (r.IsActiveAndEnabled && !r.isKinematic) r.transform.position += (Vector3)(r.velocity * Time.deltaTime);
 			foreach (var b in live.OfType<MonoBehaviour>())
 				foreach (var c in b.coroutines.ToList()) c.Step();
