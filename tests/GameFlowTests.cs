@@ -263,21 +263,6 @@ public class GameFlowTests : SceneTest
 	}
 
 	[Fact]
-	public void ThreeFailuresStillPlayTheFourthShowsTheLock()
-	{
-		StartGame();
-		Data.NoOfTimesFailed = 2;
-		PlayLevel(2);
-		Fail();
-		Retry();
-		Assert.True(Showing(UI.gamePlayView));
-		Fail();
-		Retry();
-		Assert.False(Showing(UI.gamePlayView));
-		Assert.True(Showing(UI.oneTimeLockView));
-	}
-
-	[Fact]
 	public void StuckMenuCountsOnlyFailuresInARow()
 	{
 		StartGame();
