@@ -45,9 +45,6 @@ public static class Scene
 		Make<LevelManager>("LevelManager", null);
 		var game = Make<GameManager>("GameManager", null);
 		Managers();
-		var sound = Make<SoundFadeManager>("SoundFadeManager", null);
-		sound.inGameMusic = Make<AudioSource>("InGameMusic", sound.transform);
-		sound.menuLoop = Make<AudioSource>("MenuLoop", sound.transform);
 		Make<InputManager>("InputManager", null);
 
 		// The board: the ring (its first child stays when balls are cleared), the cannon and its laser.
@@ -140,9 +137,6 @@ public static class Scene
 		Make<LevelManager>("LevelManager", null);
 		Make<GameManager>("GameManager", null);
 		Managers();
-		var sound = Make<SoundFadeManager>("SoundFadeManager", null);
-		sound.inGameMusic = Make<AudioSource>("InGameMusic", sound.transform);
-		sound.menuLoop = Make<AudioSource>("MenuLoop", sound.transform);
 		var canvas = new GameObject("Canvas").transform;
 		UI.fadeView = View<FadeView>("FadeView", canvas, true);
 		UI.initializingPopup = View<BaseView>("InitializingView", canvas, false);
@@ -176,7 +170,7 @@ public static class Scene
 		Engine.EndScene();
 	}
 
-	/// <summary>The managers GameManager's start-up calls.</summary>
+	/// <summary>The managers GameManager's start-up calls, and the music its end fades in.</summary>
 	static void Managers()
 	{
 		Make<IAPManager>("IAPManager", null);
@@ -185,6 +179,9 @@ public static class Scene
 		Make<GoogleAnalyticsV3>("GoogleAnalytics", null);
 		Make<InternetChecker>("InternetChecker", null);
 		Make<PushManager>("PushManager", null);
+		var sound = Make<SoundFadeManager>("SoundFadeManager", null);
+		sound.inGameMusic = Make<AudioSource>("InGameMusic", sound.transform);
+		sound.menuLoop = Make<AudioSource>("MenuLoop", sound.transform);
 	}
 
 	/// <summary>Host: every ball in flight hits the ring where its path meets the ring's edge.</summary>
