@@ -90,14 +90,13 @@ namespace UnityEngine
 		static List<Touch> nextTouches = new List<Touch>(), touches = new List<Touch>();
 		public static Vector3 mousePosition;
 
-		public static void SetMouseButtonDown(int button) { next.Add("down" + button); next.Add("held" + button); }
+		public static void SetMouseButtonDown(int button) { next.Add("down" + button); }
 		public static void SetMouseButtonUp(int button) { next.Add("up" + button); }
 		public static void SetKeyDown(KeyCode key) { next.Add(key); }
 		public static void AddTouch(Touch touch) { nextTouches.Add(touch); }
 
 		public static bool GetMouseButtonDown(int button) { return now.Contains("down" + button); }
 		public static bool GetMouseButtonUp(int button) { return now.Contains("up" + button); }
-		public static bool GetMouseButton(int button) { return now.Contains("held" + button); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key); }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
