@@ -26,6 +26,7 @@ public static class Scene
 	{
 		if (Server == null) Server = LevelServer.Start(Path.Combine(AppContext.BaseDirectory, "Resources", "levels.json.txt"));
 		Environment.SetEnvironmentVariable("UNITY_WEB_HOST", Server.Url);
+		Engine.Scenes[0] = BuildGame;
 		Engine.Reset();
 		Engine.BeginScene();
 		prefabs = new GameObject("Prefabs").transform;

@@ -225,6 +225,8 @@ public class LevelView : BaseView {
 			}
 
 			LevelManager.Instance.SavelevelList();
+
+			LevelManager.Instance.SaveLastLevel(MainLevel);
 		}
 	}
 	
@@ -448,6 +450,8 @@ public class LevelView : BaseView {
 		}
 		
 		MainLevelDetails mainLevelDetails = LevelManager.Instance.GetLastLevel();
+
+		MainLevel = mainLevelDetails;
 		
 		isCircleRotating.isOn = mainLevelDetails.isCircleRotating;
 		

@@ -115,15 +115,20 @@ public class EditorTests : SceneTest
 		Assert.Equal(4, Saved().Count);
 		Assert.Equal(4, Items<LevelDetailUIItem>().Count);
 
-		Items<LevelDetailUIItem>()[2].Play();
-		Assert.Equal(3, PlayerPrefs.GetInt("kapadi"));
-		Assert.True(Logged("Application.LoadLevel 0"));
-
 		Items<LevelDetailUIItem>()[1].EditLevel();
 		Assert.True(Showing(UI.mainLevelView));
 		Assert.False(Showing(UI.LevelListView));
 		Assert.Equal("MAIN LEVEL 2", UI.mainLevelView.title.text);
 		Assert.Equal("4", UI.mainLevelView.noOfBalls.text);
+		NoErrors();
+
+		UI.mainLevelView.ShowMainLevelList();
+		Run(0.1f);
+		Items<LevelDetailUIItem>()[2].Play();
+		Assert.Equal(3, PlayerPrefs.GetInt("kapadi"));
+		Run(9);
+		Assert.Null(UI.mainLevelView);
+		Assert.True(Showing(UI.mainView));
 		NoErrors();
 	}
 
@@ -161,13 +166,27 @@ public class EditorTests : SceneTest
 	public void ReopensTheLastLevel()
 	{
 		OpenEditor();
-		LevelManager.Instance.SaveLastLevel(LevelManager.Instance.GetLevelDetails(5));
 		var view = UI.mainLevelView;
-		view.OpenLastLevel();
+		view.OpenLevelEditor(5);
+		view.noOfBalls.text = "9";
+		view.SaveList();
+		view.noOfBalls.text = "99";
+		view.ShowMainLevelList();
+		UI.LevelListView.OnBackPressed();
+		Assert.Equal("9", view.noOfBalls.text);
+
+		Scene.BuildEditor();
+		Run(0.1f);
+		view = UI.mainLevelView;
 		Assert.Equal("5", view.levelNoInputField.text);
-		Assert.Equal("6", view.noOfBalls.text);
+		Assert.Equal("9", view.noOfBalls.text);
 		Assert.Equal("50", view.cannonRotationSpeed.text);
 		Assert.Equal("80", view.circleRotationSpeed.text);
+		view.noOfBalls.text = "12";
+		view.SaveList();
+		Assert.Equal(12, Saved()[5].totalNoOfBalls);
+		Assert.Equal(5, Saved().Count);
+		NoErrors();
 	}
 
 	[Fact]

@@ -21,6 +21,9 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Object> destroyQueue = new List<Object>();
 		internal static bool loading;
+		internal static int nextScene = -1;
+		/// <summary>The host's builder of each scene, by build index; Application.LoadLevel runs it at the next frame.</summary>
+		public static readonly Dictionary<int, Action> Scenes = new Dictionary<int, Action>();
 		/// <summary>Every line printed through Debug since the last Reset.</summary>
 		public static readonly List<string> Log = new List<string>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -43,6 +46,7 @@ namespace UnityEngine
 			Input.Clear();
 			PlayerPrefs.Load();
 			loading = false;
+			nextScene = -1;
 		}
 
 		public static void BeginScene() { loading = true; }
@@ -64,6 +68,8 @@ namespace UnityEngine
 
 		static void Frame()
 		{
+			Action build;
+			if (Scenes.TryGetValue(nextScene, out build)) build();
 			Time.frameCount++;
 			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;

@@ -53,7 +53,7 @@ namespace UnityEngine
 		}
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
-		public static void LoadLevel(int index) { Debug.Log("Application.LoadLevel " + index); }
+		public static void LoadLevel(int index) { Debug.Log("Application.LoadLevel " + index); Engine.nextScene = index; }
 	}
 
 	public static class PlayerPrefs
