@@ -69,7 +69,9 @@ namespace UnityEngine
 		static void Frame()
 		{
 			Action build;
-			if (Scenes.TryGetValue(nextScene, out build)) build();
+			int scene = nextScene;
+			nextScene = -1;
+			if (Scenes.TryGetValue(scene, out build)) build();
 			Time.frameCount++;
 			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;
