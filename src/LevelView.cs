@@ -191,6 +191,8 @@ public class LevelView : BaseView {
 
 			LevelManager.Instance.SavelevelList();
 
+			LevelManager.Instance.SaveLastLevel(MainLevel);
+
 			ShowSubLevelList();
 		}
 	}

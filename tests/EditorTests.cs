@@ -186,6 +186,21 @@ public class EditorTests : SceneTest
 		view.SaveList();
 		Assert.Equal(12, Saved()[5].totalNoOfBalls);
 		Assert.Equal(5, Saved().Count);
+
+		foreach (var number in new[] { "1", "2" })
+		{
+			view.LoadSubLevelView();
+			var sub = UI.subLevelView;
+			sub.levelNoInputField.text = number;
+			sub.cannonRotationSpeed.text = sub.circleRotationSpeed.text = sub.subLevelTime.text = "5";
+			sub.SaveSubLevel();
+			UI.LevelListView.OnBackPressed();
+		}
+		Assert.Equal(new[] { 1, 2 }, Saved()[5].subLevels.Keys);
+		Scene.BuildEditor();
+		Run(0.1f);
+		UI.mainLevelView.SaveList();
+		Assert.Equal(new[] { 1, 2 }, Saved()[5].subLevels.Keys);
 		NoErrors();
 	}
 
