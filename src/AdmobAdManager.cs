@@ -233,15 +233,11 @@ public class AdmobAdManager : MonoBehaviour {
 	void OnAdFailedToLoad()
 	{
 		Debug.Log("Ad Failed To Load");
-		// Banner failure or close also clears the interstitial flag, because both events share
-		// this flag.
-		isInterstitialLoaded=false;
 	}
 	
 	void OnAdClosed()
 	{
 		Debug.Log("Ad Closed");
-		isInterstitialLoaded=false;
 	}
 
 	void HandleAdLoaded ()

@@ -166,7 +166,7 @@ public class DataManager : MonoBehaviour {
 					var data=deserializedJson["data"] as Dictionary<string,object>;
 					// Each field is parsed with no fallback; a missing key or bad number throws
 					// and skips the save and the rest of this method.
-					gameData.AdProbability=float.Parse(data["show_fullscreen_ad_probability_gameover"].ToString());
+					gameData.AdProbability=System.Convert.ToSingle(data["show_fullscreen_ad_probability_gameover"],System.Globalization.CultureInfo.InvariantCulture);
 					gameData.NoOfFriendsToInviteForReward=int.Parse(data["no_of_friends_to_invite_for_reward"].ToString());
 					gameData.NoOfContinuousFailureForPopup=int.Parse(data["no_of_try"].ToString());
 					gameData.ShowAdOnStart=Extensions.StringToBool(data["show_banner_on_main_view"].ToString());

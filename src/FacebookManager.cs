@@ -27,9 +27,8 @@ public class FacebookManager : MonoBehaviour {
 
     public static void RaiseDetail(bool state)
     {
-        // Throws NullReferenceException when no handler is subscribed, unlike the Fire* helpers,
-        // which check for null first.
-        onFacebookUserAllDetailsAquired(state);
+        if (onFacebookUserAllDetailsAquired != null)
+            onFacebookUserAllDetailsAquired(state);
     }
 	
 	
@@ -213,8 +212,14 @@ public class FacebookManager : MonoBehaviour {
                 Debug.Log("Login Successfull");
                 FireOnFacebookLoginEnvent(true);
                 // Permissions and profile are fetched only after subscribers have seen the
-                // successful login.
+                // successful login; then the requests that waited for it go out.
                 GetUserDetails();
+                if (friendsRequested)
+                    GetFacebookFriends();
+                if (requestFriends)
+                    GetLeaderbordFriends();
+                if (isPostScreenRequested)
+                    PostScreenShotOnFB();
             }
             else
             {
@@ -351,8 +356,8 @@ public class FacebookManager : MonoBehaviour {
 					Debug.Log ("showing popup");
 					Debug.Log ("time scale  :" + Time.timeScale);
 					var resultDic = Json.Deserialize (result.Text) as Dictionary<string, object>;
-					List<object> idList = resultDic ["to"] as List<object>;
-					print ("ID list count : " + idList.Count);
+					List<object> idList = resultDic.ContainsKey ("to") ? resultDic ["to"] as List<object> : null;
+					print ("ID list count : " + (idList != null ? idList.Count : 0));
 					// Fewer recipients than the reward threshold gets a popup instead of powers.
 					// For example, a threshold of 5 with 3 ids shows "not yet invited 5 friends".
 					if (idList != null && idList.Count < DataManager.Instance.gameData.NoOfFriendsToInviteForReward) 
@@ -362,8 +367,8 @@ public class FacebookManager : MonoBehaviour {
 					} 
 					else 
 					{
-                        // Stores only the day of the month, from 1 to 31, not a full date.
-                        PlayerPrefs.SetInt("fbInvitationDate", System.DateTime.Today.Day);
+                        // Stores the date as a count of days, so the same day of another month differs.
+                        PlayerPrefs.SetInt("fbInvitationDate", (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay));
 						UIManager.Instance.congratulationsPopup.ShowView ();
 
 						// Every qualifying invite adds 3 bombs and 3 lasers, with no limit in this

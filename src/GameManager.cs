@@ -216,7 +216,14 @@ public class GameManager : MonoBehaviour
 
         if (request.error == null && request.text != string.Empty)
         {
-            Dictionary<string, object> data2 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(request.text);
+            Dictionary<string, object> data2 = null;
+            try
+            {
+                data2 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(request.text);
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+            }
             Debug.Log(data2);
             if (data2 != null && data2.ContainsKey("status"))
             {

@@ -19,6 +19,9 @@ public class InternetChecker : MonoBehaviour {
 	/// </summary>
 	IEnumerator ConnectionUpdate (System.Action internetAction,bool showPopup)
 	{
+		// Each check follows its own ping, even when a later call replaces the shared one.
+		Ping ping=this.ping;
+		float pingStartTime=this.pingStartTime;
 		while(true)
 		{
 			if(ping!=null)
@@ -77,9 +80,9 @@ public class InternetChecker : MonoBehaviour {
 		
 		try
 		{
-			// Looking up the name already tests DNS; if that fails, a fixed address is pinged
-			// instead.
-			pingAddress=System.Net.Dns.GetHostAddresses("www.facebook.com")[0].ToString();
+			// The name is looked up in the background, so a slow resolver does not hold up the game;
+			// the ping goes to the address the last lookup found, or to a fixed one.
+			System.Net.Dns.BeginGetHostAddresses("www.facebook.com",OnHostLookedUp,null);
 		}
 		catch(System.Exception)
 		{
@@ -90,10 +93,19 @@ public class InternetChecker : MonoBehaviour {
 			print("resetting ping");
 			pingAddress="8.8.8.8";
 		}
-		// A new call overwrites the shared ping, so an earlier coroutine will then follow the new
-		// ping.
 		ping=new Ping(pingAddress);
 		pingStartTime = Time.unscaledTime;
 		StartCoroutine(ConnectionUpdate(internetAction,showPopup));
+	}
+
+	void OnHostLookedUp(System.IAsyncResult lookup)
+	{
+		try
+		{
+			pingAddress=System.Net.Dns.EndGetHostAddresses(lookup)[0].ToString();
+		}
+		catch(System.Exception)
+		{
+		}
 	}
 }

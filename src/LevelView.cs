@@ -198,9 +198,8 @@ public class LevelView : BaseView {
 	}
 	
 	/// <summary>
-	/// If the typed number already exists, its values overwrite the currently loaded MainLevel,
-	/// which may be a different level than the typed one. Otherwise a new level is created and
-	/// added.
+	/// If the typed number already exists, that level becomes MainLevel and takes the values.
+	/// Otherwise a new level is created and added.
 	/// </summary>
 	public void SaveList(){
 
@@ -211,6 +210,8 @@ public class LevelView : BaseView {
 			// int.Parse throws on non-numeric text, because validation only rejects empty strings.
 			if(list.ContainsKey(int.Parse(levelNoInputField.text))){
 				
+				MainLevel = list[int.Parse(levelNoInputField.text)];
+
 				StoreToMainlevelDetails();
 
 				LevelManager.Instance.levels[MainLevel.levelNo]= MainLevel;

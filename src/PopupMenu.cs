@@ -17,9 +17,8 @@ public class PopupMenu : PopupView {
 
 	public void OnFBInvite(){
 
-		// Compares only the day of the month, so the same day in another month counts as already
-		// invited.
-		if (PlayerPrefs.GetInt("fbInvitationDate", 0)	!= System.DateTime.Today.Day) {
+		// Compares the whole date, stored as a count of days.
+		if (PlayerPrefs.GetInt("fbInvitationDate", 0)	!= (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay)) {
 
 			UIManager.Instance.inviteFriendMinLimit.ShowView ();
 

@@ -10,6 +10,7 @@ public class SecondMessageTouch : BaseView, ITutorialTouchEffect
 	public override void OnEnable ()
 	{
 		base.OnEnable ();
+		isTimeGone = false;
 		cr = StartCoroutine(FadeOut());
 	}
 

@@ -291,5 +291,15 @@ public class EditorTests : SceneTest
 		Assert.Equal(6, Saved().Count);
 		Assert.Equal(11, Saved()[12].totalNoOfBalls);
 		Assert.Equal(8, Saved()[2].totalNoOfBalls);
+
+		// Level 2 opened and saved as level 4: level 4 takes the values and keeps its sub-levels; level 2 stays.
+		view.OpenLevelEditor(2);
+		view.levelNoInputField.text = "4";
+		view.SaveList();
+		Assert.Equal(6, Saved().Count);
+		Assert.Equal(8, Saved()[4].totalNoOfBalls);
+		Assert.Equal(3, Saved()[4].subLevels.Count);
+		Assert.Equal(2, Saved()[2].levelNo);
+		Assert.Equal(8, Saved()[2].totalNoOfBalls);
 	}
 }

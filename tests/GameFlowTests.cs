@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -59,10 +60,15 @@ public class GameFlowTests : SceneTest
 	{
 		StartGame();
 		CacheOtherLevelsAndSettings();
-		StartGame();
+		// A device whose decimal separator is a comma still reads the server's "0.3".
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+		try { StartGame(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(5, JsonConvert.DeserializeObject<Dictionary<int, MainLevelDetails>>(PlayerPrefs.GetString("CannonFire_LevelData")).Count);
 		Assert.Equal(3, Saved().NoOfContinuousFailureForPopup);
 		Assert.Equal(3, Saved().NoOfFriendsToInviteForReward);
+		Assert.Equal(0.3f, Saved().AdProbability);
 		Play();
 		Assert.Equal("3", Target);
 		NoErrors();

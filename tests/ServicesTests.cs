@@ -40,7 +40,7 @@ public class ServicesTests : SceneTest
 		Assert.True(Showing(UI.congratulationsPopup));
 		Assert.Equal(6, Saved().NoOfBombs);
 		Assert.Equal(6, Saved().NoOfLasers);
-		Assert.Equal(DateTime.Today.Day, PlayerPrefs.GetInt("fbInvitationDate"));
+		Assert.Equal((int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay), PlayerPrefs.GetInt("fbInvitationDate"));
 
 		// The same day the menu's invite only says that no invites remain.
 		UI.congratulationsPopup.HideView();
@@ -101,7 +101,6 @@ public class ServicesTests : SceneTest
 		Assert.True(loggedIn);
 		Assert.True(details);
 		Assert.Equal("Ann Lee", fb.user.name);
-		fb.GetFacebookFriends();
 		Assert.Equal(1, friends);
 		Assert.Equal(1, installed);
 
@@ -166,6 +165,8 @@ public class ServicesTests : SceneTest
 		StartGame();
 		Assert.True(Logged("Banner created"));
 		Assert.Equal(0, AdMobPlugin.InterstitialsShown);
+		// A banner that fails to load leaves the loaded interstitial ready.
+		AdMobPlugin.FailBanner();
 		Data.AdProbability = 1;
 		Play();
 		FinishLevel();

@@ -30,6 +30,12 @@ public class AdMobPlugin : MonoBehaviour
 		InterstitialsShown = 0;
 	}
 
+	// For tests, as the ad network: the banner fails to load.
+	public static void FailBanner()
+	{
+		if (AdFailedToLoad != null) AdFailedToLoad();
+	}
+
 	public void CreateBanner(string adUnitId, AdSize adSize, bool isTopPosition, string interstitialId, bool isTestDevice)
 	{
 		Debug.Log("Banner created: " + adUnitId + " " + adSize);
