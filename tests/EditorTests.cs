@@ -199,8 +199,13 @@ public class EditorTests : SceneTest
 		Assert.Equal(new[] { 1, 2 }, Saved()[5].subLevels.Keys);
 		Scene.BuildEditor();
 		Run(0.1f);
+		UI.mainLevelView.LoadSubLevelView();
+		var again = UI.subLevelView;
+		again.levelNoInputField.text = "3";
+		again.cannonRotationSpeed.text = again.circleRotationSpeed.text = again.subLevelTime.text = "5";
+		again.SaveSubLevel();
 		UI.mainLevelView.SaveList();
-		Assert.Equal(new[] { 1, 2 }, Saved()[5].subLevels.Keys);
+		Assert.Equal(new[] { 1, 2, 3 }, Saved()[5].subLevels.Keys);
 		NoErrors();
 	}
 
