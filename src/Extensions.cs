@@ -7,4 +7,12 @@ public static class Extensions {
 
 		return value.ToLowerInvariant() == "true" || value == "1";
 	}
+
+	/// <summary>
+	/// Today as a count of days: the date the invite reward is stored and checked under.
+	/// </summary>
+	public static int TodayInDays(){
+
+		return (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay);
+	}
 }

@@ -368,7 +368,7 @@ public class FacebookManager : MonoBehaviour {
 					else 
 					{
                         // Stores the date as a count of days, so the same day of another month differs.
-                        PlayerPrefs.SetInt("fbInvitationDate", (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay));
+                        PlayerPrefs.SetInt("fbInvitationDate", Extensions.TodayInDays());
 						UIManager.Instance.congratulationsPopup.ShowView ();
 
 						// Every qualifying invite adds 3 bombs and 3 lasers, with no limit in this

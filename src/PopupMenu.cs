@@ -18,7 +18,7 @@ public class PopupMenu : PopupView {
 	public void OnFBInvite(){
 
 		// Compares the whole date, stored as a count of days.
-		if (PlayerPrefs.GetInt("fbInvitationDate", 0)	!= (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay)) {
+		if (PlayerPrefs.GetInt("fbInvitationDate", 0)	!= Extensions.TodayInDays()) {
 
 			UIManager.Instance.inviteFriendMinLimit.ShowView ();
 
