@@ -106,9 +106,7 @@ public class GameStateView : BaseView
         // The level earns its star only if no bomb or laser was used in it.
         DataManager.Instance.gameData.UpdateLevelStatus(GameManager.Instance.currentLevelIndex,
             UIManager.Instance.gamePlayView.totalBombsUsed == 0 &&
-            UIManager.Instance.gamePlayView.totalLasersUsed == 0
-                ? true
-                : false);
+            UIManager.Instance.gamePlayView.totalLasersUsed == 0);
 
         DataManager.Instance.gameData.UnlockNextLevel(GameManager.Instance.currentLevelIndex + 1);
     }

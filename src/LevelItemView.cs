@@ -61,7 +61,7 @@ public class LevelItemView : MonoBehaviour
             levelNo.color = new Color(levelNo.color.r, levelNo.color.g, levelNo.color.b, 255);
             button.interactable = true;
             // LevelsStatus is indexed from zero, one less than the level ID.
-            levelStar.SetActive(DataManager.Instance.gameData.LevelsStatus[levelID-1].HasStar ? true : false);
+            levelStar.SetActive(DataManager.Instance.gameData.LevelsStatus[levelID-1].HasStar);
         }
     }
 

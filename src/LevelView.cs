@@ -58,11 +58,11 @@ public class LevelView : BaseView {
 
 		noOfBalls.text = levelsDetails.totalNoOfBalls.ToString();
 
-		// Toggle on means CLOCK_WISE; off means ANTI_CLOCK_WISE, matching how the save methods
+		// Toggle on means CLOCK_WISE; off means ANTICLOCK_WISE, matching how the save methods
 		// read it back.
-		circleRotationDirection.isOn = (levelsDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		circleRotationDirection.isOn = levelsDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE;
 
-		cannonRotationDirection.isOn =  (levelsDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		cannonRotationDirection.isOn =  levelsDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE;
 
 		levelNoInputField.text = levelsDetails.levelNo.ToString();
 
@@ -95,9 +95,9 @@ public class LevelView : BaseView {
 		
 		noOfBalls.text = mainLevelDetails.totalNoOfBalls.ToString();
 		
-		circleRotationDirection.isOn = (mainLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		circleRotationDirection.isOn = mainLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE;
 		
-		cannonRotationDirection.isOn =  (mainLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		cannonRotationDirection.isOn =  mainLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE;
 		
 		levelNoInputField.text = mainLevelDetails.levelNo.ToString();
 
@@ -127,9 +127,9 @@ public class LevelView : BaseView {
 		
 		cannonRotationSpeed.text =subLevelDetails.cannonRotationSpeed.ToString();
 		
-		circleRotationDirection.isOn = (subLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		circleRotationDirection.isOn = subLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE;
 		
-		cannonRotationDirection.isOn =  (subLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		cannonRotationDirection.isOn =  subLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE;
 		
 		levelNoInputField.text = subLevelDetails.levelNo.ToString();
 
@@ -466,9 +466,9 @@ public class LevelView : BaseView {
 		
 		noOfBalls.text = mainLevelDetails.totalNoOfBalls.ToString();
 		
-		circleRotationDirection.isOn = (mainLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		circleRotationDirection.isOn = mainLevelDetails.circleRotationDirection ==RotationDirection.CLOCK_WISE;
 		
-		cannonRotationDirection.isOn =  (mainLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE)?true:false;
+		cannonRotationDirection.isOn =  mainLevelDetails.cannonRotationDirection ==RotationDirection.CLOCK_WISE;
 		
 		levelNoInputField.text = mainLevelDetails.levelNo.ToString();
 

@@ -50,7 +50,7 @@ public class LevelsView : BaseView{
 		// level number.
 		for(int i =0;i<list.Count;i++){
 			
-			LevelDetailUIItem item =  Instantiate(prefab) as LevelDetailUIItem;
+			LevelDetailUIItem item =  Instantiate(prefab);
 			
 			item.transform.SetParent(parent,false);
 
