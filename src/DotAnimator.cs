@@ -50,9 +50,9 @@ public class DotAnimator : MonoBehaviour
 
                 if (i < dots.Count - 1)
                 {
-                    var go1 = dots[i + 1];
+                    var nextDot = dots[i + 1];
 
-                    iTween.ScaleTo(go1, iTween.Hash(
+                    iTween.ScaleTo(nextDot, iTween.Hash(
                         "scale", new Vector3(2, 2, 1),
                         "time", 0.6f,
                         "easetype", iTween.EaseType.easeOutSine));

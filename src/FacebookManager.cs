@@ -157,8 +157,8 @@ public class FacebookManager : MonoBehaviour {
 	{
 		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
 		List<object> friendsList = dict ["data"] as List<object>;
-		foreach (var dict2 in friendsList) {
-			var currentFriendDict = dict2 as Dictionary<string, object>;
+		foreach (var friendEntry in friendsList) {
+			var currentFriendDict = friendEntry as Dictionary<string, object>;
 			// Only stops the loop on a match; the result is not stored anywhere.
 			if(currentFriendDict["id"].ToString().Equals("YOUR_PAGE_ID"))	
 				break;
@@ -684,8 +684,8 @@ public class FacebookManager : MonoBehaviour {
 				List<object> tempList = dataDict["data"] as List<object>;
 				foreach(object ob in tempList)
 				{
-					Dictionary<string, object> friendDict2 = ob as Dictionary<string, object>;
-					FacebookFriend fbFriend = GetFriend(friendDict2);
+					Dictionary<string, object> friendDict = ob as Dictionary<string, object>;
+					FacebookFriend fbFriend = GetFriend(friendDict);
 					fbFriends.Add(fbFriend);
 					
 					if(fbFriend.installed)
@@ -704,8 +704,8 @@ public class FacebookManager : MonoBehaviour {
 				List<object> tempList = dataDict["data"] as List<object>;
 				foreach(object ob in tempList)
 				{
-					Dictionary<string, object> friendDict2 = ob as Dictionary<string, object>;
-					FacebookFriend fbFriend = GetFriend(friendDict2);
+					Dictionary<string, object> friendDict = ob as Dictionary<string, object>;
+					FacebookFriend fbFriend = GetFriend(friendDict);
 					fbFriends.Add(fbFriend);
 					
 					if(fbFriend.installed)

@@ -216,16 +216,16 @@ public class GameManager : MonoBehaviour
 
         if (request.error == null && request.text != string.Empty)
         {
-            Dictionary<string, object> data2 = null;
+            Dictionary<string, object> reply = null;
             try
             {
-                data2 = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(request.text);
+                reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(request.text);
             }
             catch (Newtonsoft.Json.JsonException)
             {
             }
-            Debug.Log(data2);
-            if (data2 != null && data2.ContainsKey("status"))
+            Debug.Log(reply);
+            if (reply != null && reply.ContainsKey("status"))
             {
                 UIManager.Instance.mainLevelView.SetStatus("Level Updated TO Server");
             }
