@@ -47,11 +47,11 @@ public class IAPManager : MonoBehaviour {
 		{
 			Debug.Log(item + " " + progress);
 		};
-		Unibiller.onDownloadFailedEvent += (arg1, arg2) => {
-			Debug.LogError(arg2);
+		Unibiller.onDownloadFailedEvent += (item, error) => {
+			Debug.LogError(error);
 		};
-		Unibiller.onDownloadCompletedEventString += (obj, dir) => {
-			Debug.Log("Completed download: " + obj);
+		Unibiller.onDownloadCompletedEventString += (item, dir) => {
+			Debug.Log("Completed download: " + item);
 			
 			DirectoryInfo info = new DirectoryInfo(dir);
 			FileInfo[] fileInfo = info.GetFiles();

@@ -75,18 +75,18 @@ public class LevelEditor : MonoBehaviour
 				}
 		}
 
-		void AddBall (Transform newballPos)
+		void AddBall (Transform ball)
 		{
-				if (!_staticBallList.Contains (newballPos)) {
-						_staticBallList.Add (	newballPos	);
+				if (!_staticBallList.Contains (ball)) {
+						_staticBallList.Add (	ball	);
 				}
 		}
 
-		void RemoveBallAndDelete (Transform newballPos)
+		void RemoveBallAndDelete (Transform ball)
 		{
-				if (_staticBallList.Contains (newballPos)) {
-						_staticBallList.Remove (	newballPos	);
-						DestroyImmediate(	newballPos.gameObject	);
+				if (_staticBallList.Contains (ball)) {
+						_staticBallList.Remove (	ball	);
+						DestroyImmediate(	ball.gameObject	);
 				}
 		}
 
@@ -101,11 +101,11 @@ public class LevelEditor : MonoBehaviour
 		public List<Vector3Serializer> StaticBallsPosition ()
 		{
 				if (_staticBallList.Count > 0) {
-						List<Vector3Serializer> staticVector2s = new List<Vector3Serializer> (_staticBallList.Count);
+						List<Vector3Serializer> staticBallPositions = new List<Vector3Serializer> (_staticBallList.Count);
 						foreach(Transform t in _staticBallList) {
-								staticVector2s.Add (	new Vector3Serializer (t.position)	);
+								staticBallPositions.Add (	new Vector3Serializer (t.position)	);
 						}
-						return staticVector2s;
+						return staticBallPositions;
 				}
 				return new List<Vector3Serializer> ();
 		}
